@@ -89,7 +89,20 @@ namespace TLMPPTAddIn
             return shape;
         }
         private PowerPoint.Application _PPTEvents;
-        public PowerPoint.Application PPTEvents { get { return _PPTEvents; } }
+        public PowerPoint.Application PPTEvents
+        {
+            get { return _PPTEvents; }
+            set
+            {
+                _PPTEvents = value;
+                _PPTEvents.SlideSelectionChanged += PPTEvents_SelectedSlideChanged;
+                _PPTEvents.PresentationOpen += PPTEvents_PresentationOpen;
+                _PPTEvents.PresentationSave += PPTEvents_PresentationSave;
+                _PPTEvents.SlideShowBegin += PPTEvents_SlideShowBegin;
+                _PPTEvents.SlideShowNextSlide += PPTEvents_SlideShowNextSlide;
+                _PPTEvents.SlideShowEnd += PPTEvents_SlideShowEnd;
+            }
+        }
 
         bool FileExists(string FileName)
         {
@@ -200,9 +213,9 @@ namespace TLMPPTAddIn
 
                                 _TLM.SetCurrentTLMFile(szFilename);
                                 // The (int) cast truncates, so a height of 100.5 becomes 100 here
-                                // and a whole 100 becomes 99. PresentationSave adds .07 before
-                                // truncating.
-                                pptShape.Height = (int)(pptShape.Height - .07);
+                                // and a whole 100 stays 100, as in PresentationSave, which also
+                                // adds .07 before truncating.
+                                pptShape.Height = (int)(pptShape.Height + .07);
                             }
                         }
                         else while(pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoPicture)

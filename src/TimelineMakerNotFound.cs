@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace TLMPPTAddIn
+{
+    public partial class TimelineMakerNotFound : Form
+    {
+        public TimelineMakerNotFound()
+        {
+            InitializeComponent();
+        }
+    }
+}
