@@ -44,6 +44,12 @@ namespace TLMVIEWPRESENTATIONLib
             return lines != null && index >= 0 && index + 1 < lines.Length ? lines[index + 1].Split(new[] { ' ' }, 2) : null;
         }
 
+        // The name of the file's bookmark with that chart id, or null when it has none.
+        private static string ChartName(string fileName, int id)
+        {
+            return (Read(fileName) ?? new string[1]).Skip(1).Select(l => l.Split(new[] { ' ' }, 2)).Where(b => b[0] == id.ToString()).Select(b => b.Length > 1 ? b[1] : "").FirstOrDefault();
+        }
+
         public string SelectFileDlg()
         {
             using (var dlg = new OpenFileDialog { Filter = "Timeline files (*.tlm;*.tlmz)|*.tlm;*.tlmz" })
@@ -87,8 +93,7 @@ namespace TLMVIEWPRESENTATIONLib
 
         public bool TestChart(string fileName, int id)
         {
-            string[] lines = Read(fileName);
-            return lines != null && lines.Skip(1).Any(l => l.Split(' ')[0] == id.ToString());
+            return ChartName(fileName, id) != null;
         }
 
         public void SetCurrentTLMFile(string fileName) { file = fileName; }
@@ -97,8 +102,7 @@ namespace TLMVIEWPRESENTATIONLib
         // Writes a BMP of that size showing the current chart's name and id.
         public void PublishImage(string fileName, float height, float width, bool flag)
         {
-            string[] lines = Read(file) ?? new string[1];
-            string name = lines.Skip(1).Where(l => l.Split(' ')[0] == chartId.ToString()).Select(l => l.Split(new[] { ' ' }, 2)[1]).FirstOrDefault();
+            string name = ChartName(file, chartId);
             using (var image = new Bitmap((int)width, (int)height))
             using (Graphics g = Graphics.FromImage(image))
             {
