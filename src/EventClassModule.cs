@@ -149,7 +149,7 @@ namespace TLMPPTAddIn
                 string szError = string.Empty;
                 int iChartid = 0;
 
-                foreach (PowerPoint.Slide Sld in Pres.Application.ActivePresentation.Slides)
+                foreach (PowerPoint.Slide Sld in Pres.Slides)
                 {
                     foreach (PowerPoint.Shape pptShape in Sld.Shapes)
                     {
@@ -274,7 +274,7 @@ namespace TLMPPTAddIn
                                                 if (File.Exists(str)) File.Delete(str);
 
                                                 PowerPoint.Presentation myPreso;
-                                                myPreso = ThisAddIn.pptApp.ActivePresentation;
+                                                myPreso = Pres;
 
                                                 // The image is 95% of the slide height at full
                                                 // width. A 540 by 720 point slide gives 513 by 720.
@@ -305,8 +305,10 @@ namespace TLMPPTAddIn
 
                                                 pptShape.Delete();
                                                 System.IO.File.Delete(str);
+                                                System.IO.File.Delete(Path.ChangeExtension(str, "tmp"));
 
                                             }
+                                            tlmps.Dispose();
                                             tlmps = null;
                                             
                                         }
@@ -326,7 +328,7 @@ namespace TLMPPTAddIn
         {
             TLMVIEWPRESENTATIONLib.TLMViewPresentation _TLM = null;
 
-            foreach (PowerPoint.Slide Sld in Pres.Application.ActivePresentation.Slides)
+            foreach (PowerPoint.Slide Sld in Pres.Slides)
             {
                 foreach (PowerPoint.Shape pptShape in Sld.Shapes)
                 {
@@ -347,10 +349,8 @@ namespace TLMPPTAddIn
                             // Undoes the hiding done in SlideShowNextSlide for controls that could
                             // not open.
                             pptShape.Visible = Microsoft.Office.Core.MsoTriState.msoTrue;
+                            pptShape.Height = (int)(pptShape.Height + .07);
                         }
-                        // This sits outside the ProgID check, so it runs for every OLE control
-                        // shape, not only timeline controls.
-                        pptShape.Height = (int)(pptShape.Height + .07);
                     }
                 }
             }
@@ -390,7 +390,7 @@ namespace TLMPPTAddIn
         {
             TLMVIEWPRESENTATIONLib.TLMViewPresentation _TLM = null;
 
-            foreach (PowerPoint.Slide Sld in Pres.Application.ActivePresentation.Slides)
+            foreach (PowerPoint.Slide Sld in Pres.Slides)
             {
                 foreach (PowerPoint.Shape pptShape in Sld.Shapes)
                 {

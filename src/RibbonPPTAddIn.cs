@@ -36,8 +36,13 @@ namespace TLMPPTAddIn
 
         private void InsertTimeLine(Boolean bIntoCurrentSlide, bool insertAsImage=false)
         {
-            // A fresh control is created on every insert and held in a static field; it is cleared
-            // when the user cancels.
+            // A fresh control is created on every insert and held in a static field, and the one
+            // held from the last insert is disposed first; it is disposed and cleared when the user
+            // cancels or the file can't be used.
+            if (tlmCtrl != null)
+            {
+                tlmCtrl.Dispose();
+            }
             tlmCtrl = new AxTLMViewPresentation();
             tlmCtrl.CreateControl();
 
@@ -54,6 +59,7 @@ namespace TLMPPTAddIn
             szFileName = tlmCtrl.SelectFileDlg();
             if (szFileName == "")
             {
+                tlmCtrl.Dispose();
                 tlmCtrl = null;
                 return;
             }
@@ -67,16 +73,25 @@ namespace TLMPPTAddIn
             if (tlmCtrl.TestTLMFile(szFileName) == false)
             {
                 System.Windows.Forms.MessageBox.Show("Invalid TLMP file.", "Timeline Maker Pro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                tlmCtrl.Dispose();
+                tlmCtrl = null;
+                return;
             }
 
             if (tlmCtrl.GetTLMFileVersion(szFileName) < 354)
             {
                 System.Windows.Forms.MessageBox.Show("Invalid TLMP file.  Older file version not supported.", "Timeline Maker Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                tlmCtrl.Dispose();
+                tlmCtrl = null;
+                return;
             }
 
             if (tlmCtrl.GetNumberBookmarks() <= 0)
             {
                 System.Windows.Forms.MessageBox.Show("The requested file does not contain any timelines.", "Timeline Maker Pro", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                tlmCtrl.Dispose();
+                tlmCtrl = null;
+                return;
             }
 
             if (tlmCtrl.GetNumberBookmarks() > 1)
@@ -102,6 +117,7 @@ namespace TLMPPTAddIn
 
                 if (dlg.m_ReturnVal != DialogResult.OK)
                 {
+                    tlmCtrl.Dispose();
                     tlmCtrl = null;
                     return;
                 }
@@ -123,7 +139,7 @@ namespace TLMPPTAddIn
             String sTempImage;
             sTempImage = System.IO.Path.GetTempFileName();
             // GetTempFileName creates an empty ".tmp" file; swapping the last three characters for
-            // "bmp" gives a sibling name, so the ".tmp" file itself is left behind.
+            // "bmp" gives a sibling name, and the ".tmp" file is deleted when the insert is done.
             sTempImage = sTempImage.Remove(sTempImage.Length - 3, 3) + "bmp";
 
             // Clears any earlier file of the same name before the image is written there.
@@ -164,6 +180,8 @@ namespace TLMPPTAddIn
 
                 this.AddNewTimeline(Pres, szFileName, nBookmarkName, nBookmarkChartID, szDrawObject, szBookmark, szFocusMode, SlideIndex, sTempImage);
             }
+
+            File.Delete(Path.ChangeExtension(sTempImage, "tmp"));
         }
 
         // Function to check if an embedded TLM control already exists on the slide
@@ -280,13 +298,17 @@ namespace TLMPPTAddIn
             }
 
             RegistryKey regKey2 = regKey.OpenSubKey(key, false);
+            regKey.Close();
             if (regKey2 == null)
             {
                 return def_value;
             }
 
-            // The value is cast to string, so a stored non-string value would throw here.
-            return (string)regKey2.GetValue(name, def_value);
+            using (regKey2)
+            {
+                // The value is cast to string, so a stored non-string value would throw here.
+                return (string)regKey2.GetValue(name, def_value);
+            }
         }
         /// <summary>
         /// Returns the TARGETDIR folder only when tlmpro.exe exists in it; otherwise an empty

@@ -132,11 +132,16 @@ public class AddInTests
     }
 
     [Fact]
-    public void InsertTimeline_CancelledInEitherDialog_InsertsNothing()
+    public void InsertTimeline_CancelledOrGivenAFileItCannotUse_InsertsNothing()
     {
-        Presentation pres = App.Open(Folder("cancel"), 1);
+        string folder = Folder("cancel");
+        Presentation pres = App.Open(folder, 1);
         Click("btn_InsertInteractiveTimeline", Press("Cancel"));
         Click("btn_InsertTimelineImage", ChooseFile(Sample), Press("Cancel"));
+        // No timeline file, a version older than 354, no bookmarks: one message each, then nothing.
+        foreach (string text in new[] { "no timeline", "TLM 353\n1 A\n", "TLM 400\n" })
+            Assert.Equal(new[] { "DialogForm", "MessageBoxForm" },
+                Click("btn_InsertInteractiveTimeline", ChooseFile(Write(folder, "bad.tlm", text)), Press("OK"), Press("OK"), Press("OK")));
         Assert.Equal(0, pres.Slides[1].Shapes.Count);
         Assert.Equal(1, pres.Slides.Count);
     }
