@@ -231,16 +231,16 @@ namespace TLMPPTAddIn
 
                                         pptpath = pptShape.Tags["FILEPATH"];
                                         strOldUTC = pptShape.Tags["DATETIME"];
-                                        DateTime utc0 = System.DateTime.Parse(strOldUTC, null, System.Globalization.DateTimeStyles.AdjustToUniversal);
+                                        DateTime utcStamp = System.DateTime.Parse(strOldUTC, null, System.Globalization.DateTimeStyles.AdjustToUniversal);
                                         // For a missing file this returns a time earlier than any
                                         // stored stamp, so no refresh happens.
-                                        DateTime utc1 = System.IO.File.GetLastWriteTimeUtc(pptpath);
+                                        DateTime utcFileWrite = System.IO.File.GetLastWriteTimeUtc(pptpath);
 
                                         // Refreshes only when the source is newer than the stamp
                                         // written by AddTlmChartImage. The new image gets a fresh
                                         // stamp, so it is not refreshed again until the file
                                         // changes.
-                                        if (utc1 > utc0)
+                                        if (utcFileWrite > utcStamp)
                                         {
                                             int chartid = int.Parse(pptShape.Tags["CHARTID"]);
 
@@ -262,26 +262,26 @@ namespace TLMPPTAddIn
                                                 float height = pptShape.Height;
                                                 float top = pptShape.Top;
                                                 float left = pptShape.Left;
-                                                string str;
+                                                string sTempImage;
                                                 // GetTempFileName gives a unique name ending in
                                                 // "tmp". Swapping those three letters gives, for
                                                 // example, tmpA1B2.tmp becoming tmpA1B2.bmp.
-                                                str = Path.GetTempFileName();
-                                                str = str.Remove(str.Length - 3, 3);
+                                                sTempImage = Path.GetTempFileName();
+                                                sTempImage = sTempImage.Remove(sTempImage.Length - 3, 3);
 
-                                                str = str + "bmp";
+                                                sTempImage = sTempImage + "bmp";
 
-                                                if (File.Exists(str)) File.Delete(str);
+                                                if (File.Exists(sTempImage)) File.Delete(sTempImage);
 
                                                 PowerPoint.Presentation myPreso;
                                                 myPreso = Pres;
 
                                                 // The image is 95% of the slide height at full
                                                 // width. A 540 by 720 point slide gives 513 by 720.
-                                                tlmps.PublishImage(str, myPreso.SlideMaster.Height * .95F, myPreso.SlideMaster.Width, false);
+                                                tlmps.PublishImage(sTempImage, myPreso.SlideMaster.Height * .95F, myPreso.SlideMaster.Width, false);
 
                                                 PowerPoint.Shape shp;
-                                                shp = AddTlmChartImage(Sld, str, pptpath, chartid, true);
+                                                shp = AddTlmChartImage(Sld, sTempImage, pptpath, chartid, true);
 
                                                 shp.Width = width;
                                                 shp.Height = height;
@@ -304,8 +304,8 @@ namespace TLMPPTAddIn
                                                 }
 
                                                 pptShape.Delete();
-                                                System.IO.File.Delete(str);
-                                                System.IO.File.Delete(Path.ChangeExtension(str, "tmp"));
+                                                System.IO.File.Delete(sTempImage);
+                                                System.IO.File.Delete(Path.ChangeExtension(sTempImage, "tmp"));
 
                                             }
                                             tlmps.Dispose();
@@ -491,7 +491,7 @@ namespace TLMPPTAddIn
         /// <summary>
         /// Does for a single slide what SlideShowBegin does for every slide.
         /// </summary>
-        public void functioncall(PowerPoint.Slide Sld)
+        public void DrawStaticImagesOnSlide(PowerPoint.Slide Sld)
         {
             TLMVIEWPRESENTATIONLib.TLMViewPresentation _TLM = null;
 

@@ -47,7 +47,7 @@ namespace TLMPPTAddIn
             tlmCtrl.CreateControl();
 
             string szFileName, szFileVersionMsg;
-            string szBookmark = "Right Page Step";
+            string szStepMode = "Right Page Step";
             string szFocusMode = "Glow";
             string szDrawObject = "BOOKMARK";
             // Bookmark 0 is used when the file holds a single timeline and no dialog is shown.
@@ -130,10 +130,10 @@ namespace TLMPPTAddIn
             SlideIndex = ThisAddIn.pptApp.ActiveWindow.View.Slide.SlideIndex;
             Pres = ThisAddIn.pptApp.ActivePresentation;
 
-            String nBookmarkName;
+            String szBookmarkName;
             int nBookmarkChartID;
 
-            nBookmarkName = tlmCtrl.GetBookmarkName(SelectedBook);
+            szBookmarkName = tlmCtrl.GetBookmarkName(SelectedBook);
             nBookmarkChartID = tlmCtrl.GetChartID(SelectedBook);
 
             String sTempImage;
@@ -178,7 +178,7 @@ namespace TLMPPTAddIn
                     Pres.Slides.Add(SlideIndex, PpSlideLayout.ppLayoutTitleOnly);
                 }
 
-                this.AddNewTimeline(Pres, szFileName, nBookmarkName, nBookmarkChartID, szDrawObject, szBookmark, szFocusMode, SlideIndex, sTempImage);
+                this.AddNewTimeline(Pres, szFileName, szBookmarkName, nBookmarkChartID, szDrawObject, szStepMode, szFocusMode, SlideIndex, sTempImage);
             }
 
             File.Delete(Path.ChangeExtension(sTempImage, "tmp"));
@@ -207,7 +207,7 @@ namespace TLMPPTAddIn
             return (false);
         }
 
-        private Slide AddNewTimeline(Presentation pres, string szFilename, string szTitle, int szId, string szType, string szStepMode, string szFocusMode, int nSlideIndex, string sImageFile)
+        private Slide AddNewTimeline(Presentation pres, string szFilename, string szBookmarkName, int nChartId, string szType, string szStepMode, string szFocusMode, int nSlideIndex, string sImageFile)
         {
 
             Slide slide;
@@ -237,16 +237,16 @@ namespace TLMPPTAddIn
 
             slide.Shapes[slide.Shapes.Count].Tags.Add("DRAWOBJECT", "PLAYLIST");
 
-            slide.Shapes[slide.Shapes.Count].Tags.Add("BOOKMARKNAME", szTitle);
+            slide.Shapes[slide.Shapes.Count].Tags.Add("BOOKMARKNAME", szBookmarkName);
             slide.Shapes[slide.Shapes.Count].Tags.Add("FOCUSEFFECT", szFocusMode);
             slide.Shapes[slide.Shapes.Count].Tags.Add("STEPMODE", szStepMode);
-            slide.Shapes[slide.Shapes.Count].Tags.Add("CHARTID", Convert.ToString(szId));
+            slide.Shapes[slide.Shapes.Count].Tags.Add("CHARTID", Convert.ToString(nChartId));
 
             // The embedded control gets the same file, chart, focus effect and step mode as the
             // tags, then draws a static image.
             var tlmAddonPres = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)slideShape.OLEFormat.Object;
             tlmAddonPres.SetCurrentTLMFile(szFilename);
-            tlmAddonPres.SetCurrentChartId(Convert.ToInt32(szId));
+            tlmAddonPres.SetCurrentChartId(Convert.ToInt32(nChartId));
             tlmAddonPres.SetFocusEffect(szFocusMode);
             tlmAddonPres.SetStepMode(szStepMode);
             tlmAddonPres.DrawStaticImage(0);
@@ -316,13 +316,13 @@ namespace TLMPPTAddIn
         /// </summary>
         private string GetTlmPath(string szreg)
         {
-            string rettyVal;
+            string szTargetDir;
 
-            rettyVal = GetRegistryString(szreg, "TARGETDIR", "");
+            szTargetDir = GetRegistryString(szreg, "TARGETDIR", "");
 
-            if ((rettyVal != "") && (File.Exists(rettyVal + "\\tlmpro.exe")))
+            if ((szTargetDir != "") && (File.Exists(szTargetDir + "\\tlmpro.exe")))
             {
-                return rettyVal;
+                return szTargetDir;
             }
 
             return "";

@@ -305,7 +305,7 @@ public class AddInTests
             Assert.Matches("static=1 document=closed", Control(s).ToString());
             Assert.Equal(MsoTriState.msoTrue, s.Visible);
         }
-        new EventClassModule().functioncall(slide);
+        new EventClassModule().DrawStaticImagesOnSlide(slide);
         Assert.Contains("static=0", Control(gone).ToString());
     }
 }
