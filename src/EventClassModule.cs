@@ -155,19 +155,19 @@ namespace TLMPPTAddIn
                     {
                         if (pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoOLEControlObject)
                         {
-                            if (System.Convert.ToString(pptShape.OLEFormat.ProgID) == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1" && 
-                                System.Convert.ToDouble(pptShape.OLEFormat.ObjectVerbs.Count) == 0)
+                            if (pptShape.OLEFormat.ProgID == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1" && 
+                                pptShape.OLEFormat.ObjectVerbs.Count == 0)
                             {
                                 _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)pptShape.OLEFormat.Object;
                                 iChartid = System.Convert.ToInt32(pptShape.Tags["CHARTID"]);
                                 _TLM.SetCurrentChartId(iChartid);
 
-                                if (System.Convert.ToString(pptShape.Tags["DRAWOBJECT"]) == "PLAYLIST")
+                                if (pptShape.Tags["DRAWOBJECT"] == "PLAYLIST")
                                     _TLM.SetDrawPlayList();
                                 else
                                     _TLM.SetDrawBookmark();
 
-                                szFilename = System.Convert.ToString(pptShape.Tags["FILENAME"]);
+                                szFilename = pptShape.Tags["FILENAME"];
                                 // Lookup order is the stored path, then the same name in the
                                 // presentation's folder, then that name with a .tlmz extension. If
                                 // none exists, the .tlmz candidate is still passed to the control,
@@ -184,7 +184,6 @@ namespace TLMPPTAddIn
                                 // returned text or the chart test failed.
                                 if (FileExists(szFilename))
                                 {
-                                    szError = "";
                                     szError = _TLM.ValidateTLMVersion(szFilename);
                                     if (szError == "")
                                     {
@@ -218,7 +217,7 @@ namespace TLMPPTAddIn
                                 pptShape.Height = (int)(pptShape.Height + .07);
                             }
                         }
-                        else while(pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoPicture)
+                        else if (pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoPicture)
                             {
                                 // A failure for one picture (bad stamp, missing file, control
                                 // error) skips only that picture.
@@ -256,7 +255,7 @@ namespace TLMPPTAddIn
                                                 tlmps.SetCurrentChartId(chartid);
 
                                                 // Geometry and z-order are read now because the
-                                                // original shape is deleted at 239.
+                                                // original shape is deleted below.
                                                 int zorder = pptShape.ZOrderPosition;
                                                 float width = pptShape.Width;
                                                 float height = pptShape.Height;
@@ -273,12 +272,9 @@ namespace TLMPPTAddIn
 
                                                 if (File.Exists(sTempImage)) File.Delete(sTempImage);
 
-                                                PowerPoint.Presentation myPreso;
-                                                myPreso = Pres;
-
                                                 // The image is 95% of the slide height at full
                                                 // width. A 540 by 720 point slide gives 513 by 720.
-                                                tlmps.PublishImage(sTempImage, myPreso.SlideMaster.Height * .95F, myPreso.SlideMaster.Width, false);
+                                                tlmps.PublishImage(sTempImage, Pres.SlideMaster.Height * .95F, Pres.SlideMaster.Width, false);
 
                                                 PowerPoint.Shape shp;
                                                 shp = AddTlmChartImage(Sld, sTempImage, pptpath, chartid, true);
@@ -294,7 +290,7 @@ namespace TLMPPTAddIn
                                                 // original is still present. With the original at 3:
                                                 // back puts the copy at 1 and the original at 4,
                                                 // three steps put the copy at 4 just above the
-                                                // original at 3, and deleting the original at 239
+                                                // original at 3, and deleting the original
                                                 // leaves the copy at 3.
                                                 shp.ZOrder(Microsoft.Office.Core.MsoZOrderCmd.msoSendToBack);
 
@@ -315,7 +311,6 @@ namespace TLMPPTAddIn
                                     }
                                 }
                                 catch { }
-                                break;
                             }
                     }
                 }
@@ -334,9 +329,9 @@ namespace TLMPPTAddIn
                 {
                     if (pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoOLEControlObject)
                     {
-                        if (System.Convert.ToString(pptShape.OLEFormat.ProgID) == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
+                        if (pptShape.OLEFormat.ProgID == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
                         {
-                            if (System.Convert.ToDouble(pptShape.OLEFormat.ObjectVerbs.Count) == 0)
+                            if (pptShape.OLEFormat.ObjectVerbs.Count == 0)
                             {
                                 _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)pptShape.OLEFormat.Object;
                                 // The old value is removed before the control's current one is
@@ -370,13 +365,11 @@ namespace TLMPPTAddIn
                 {
                     if (pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoOLEControlObject)
                     {
-                        if (System.Convert.ToString(pptShape.OLEFormat.ProgID) == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
+                        if (pptShape.OLEFormat.ProgID == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
                         {
-                            if (System.Convert.ToDouble(pptShape.OLEFormat.ObjectVerbs.Count) == 0)
+                            if (pptShape.OLEFormat.ObjectVerbs.Count == 0)
                             {
-                                var tmp1 = pptShape.OLEFormat.GetType();
-                                var tmp2 = pptShape.OLEFormat.Object;
-                                _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)tmp2;
+                                _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)pptShape.OLEFormat.Object;
                                 _TLM.DrawStaticImage(0);
 
                             }
@@ -396,9 +389,9 @@ namespace TLMPPTAddIn
                 {
                     if (pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoOLEControlObject)
                     {
-                        if (System.Convert.ToString(pptShape.OLEFormat.ProgID) == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
+                        if (pptShape.OLEFormat.ProgID == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
                         {
-                            if (System.Convert.ToDouble(pptShape.OLEFormat.ObjectVerbs.Count) == 0)
+                            if (pptShape.OLEFormat.ObjectVerbs.Count == 0)
                             {
                                 _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)pptShape.OLEFormat.Object;
                                 // Closes what SlideShowNextSlide opened before the control
@@ -436,12 +429,12 @@ namespace TLMPPTAddIn
                 {
                     if (pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoOLEControlObject)
                     {
-                        if (System.Convert.ToString(pptShape.OLEFormat.ProgID) == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
+                        if (pptShape.OLEFormat.ProgID == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
                         {
-                            if (System.Convert.ToDouble(pptShape.OLEFormat.ObjectVerbs.Count) == 0)
+                            if (pptShape.OLEFormat.ObjectVerbs.Count == 0)
                             {
                                 _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)pptShape.OLEFormat.Object;
-                                szFilename = System.Convert.ToString(pptShape.Tags["FILENAME"]);
+                                szFilename = pptShape.Tags["FILENAME"];
                                 if (!FileExists(szFilename))
                                 {
                                     szFilename = GetAltFileName(Pres.Path, szFilename);
@@ -452,7 +445,7 @@ namespace TLMPPTAddIn
                                 _TLM.SetCurrentTLMFile(szFilename);
                                 // Unlike PresentationOpen, a value other than PLAYLIST or BOOKMARK
                                 // leaves the control's draw mode unchanged.
-                                string drawType = System.Convert.ToString(pptShape.Tags["DRAWOBJECT"]);
+                                string drawType = pptShape.Tags["DRAWOBJECT"];
                                 if (drawType == "PLAYLIST")
                                     _TLM.SetDrawPlayList();
                                 else if (drawType == "BOOKMARK")
@@ -499,15 +492,13 @@ namespace TLMPPTAddIn
             {
                 if (pptShape.Type == Microsoft.Office.Core.MsoShapeType.msoOLEControlObject)
                 {
-                    if (System.Convert.ToString(pptShape.OLEFormat.ProgID) == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
+                    if (pptShape.OLEFormat.ProgID == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
                     {
-                        if (System.Convert.ToDouble(pptShape.OLEFormat.ObjectVerbs.Count) == 0)
+                        if (pptShape.OLEFormat.ObjectVerbs.Count == 0)
                         {
 
 
-                            var tmp1 = pptShape.OLEFormat.GetType();
-                            var tmp2 = pptShape.OLEFormat.Object;
-                            _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)tmp2;
+                            _TLM = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)pptShape.OLEFormat.Object;
                             _TLM.DrawStaticImage(0);
                         }
                     }

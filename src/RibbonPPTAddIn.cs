@@ -124,7 +124,7 @@ namespace TLMPPTAddIn
 
                 // The combo box index is used directly as the bookmark index passed to
                 // GetBookmarkName and GetChartID.
-                SelectedBook = (int)dlg.cboBookmarkList.SelectedIndex;
+                SelectedBook = dlg.cboBookmarkList.SelectedIndex;
             }
 
             SlideIndex = ThisAddIn.pptApp.ActiveWindow.View.Slide.SlideIndex;
@@ -198,7 +198,7 @@ namespace TLMPPTAddIn
             {
                 if ((shape.Type == Microsoft.Office.Core.MsoShapeType.msoOLEControlObject))
                 {
-                    if (Convert.ToString(shape.OLEFormat.ProgID) == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
+                    if (shape.OLEFormat.ProgID == "TLMVIEWPRESENTATION.TLMViewPresentationCtrl.1")
                     {
                         return (true);
                     }
@@ -246,7 +246,7 @@ namespace TLMPPTAddIn
             // tags, then draws a static image.
             var tlmAddonPres = (TLMVIEWPRESENTATIONLib.TLMViewPresentation)slideShape.OLEFormat.Object;
             tlmAddonPres.SetCurrentTLMFile(szFilename);
-            tlmAddonPres.SetCurrentChartId(Convert.ToInt32(nChartId));
+            tlmAddonPres.SetCurrentChartId(nChartId);
             tlmAddonPres.SetFocusEffect(szFocusMode);
             tlmAddonPres.SetStepMode(szStepMode);
             tlmAddonPres.DrawStaticImage(0);
